@@ -25,7 +25,7 @@ namespace UnityEngine
             {
                 ((Component)pair.Key).CopyFieldsTo((Component)pair.Value, copies);
             }
-            copy.AwakeTree();
+            copy.SetActive(original.activeSelf);
             return copy;
         }
 
@@ -118,9 +118,12 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// Copy the tree with an inactive root, so that no Awake runs before the fields are copied
+        /// </summary>
         internal GameObject CopyTree(Dictionary<object, object> copies)
         {
-            var copy = new GameObject(name) { tag = tag, activeSelf = activeSelf };
+            var copy = new GameObject(name) { tag = tag, activeSelf = false };
             copies[transform] = copy.transform;
             foreach (var component in components)
             {
@@ -131,7 +134,9 @@ namespace UnityEngine
             }
             foreach (var child in transform.children)
             {
-                child.gameObject.CopyTree(copies).transform.SetParent(copy.transform, false);
+                var childCopy = child.gameObject.CopyTree(copies);
+                childCopy.transform.SetParent(copy.transform, false);
+                childCopy.activeSelf = child.gameObject.activeSelf;
             }
             return copy;
         }
