@@ -142,9 +142,9 @@ public class GameScene
         for (int i = 0; i < parent.transform.childCount; ++i)
         {
             var child = parent.transform.GetChild(i).gameObject;
-            if (child.activeSelf && child.GetComponent<T>() != null)
+            if (child.activeSelf && child.GetComponent<T>() is T component)
             {
-                found.Add(child.GetComponent<T>());
+                found.Add(component);
             }
         }
         return found;
