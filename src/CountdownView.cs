@@ -65,9 +65,9 @@ public class CountdownView : MonoBehaviour
         }
         else if (currentPercent >= ValueOk)
         {
-            // Lerp clamps t to [0,1]. With ValueGood 0.5, ValueOk 0.2 and a ratio of 0.3, t = 0.6
-            // - 0.2 = 0.4.
-            _fill.color = Color.Lerp(ColorOk, ColorGood, (currentPercent / ValueGood) - ValueOk);
+            // Lerp clamps t to [0,1]. With ValueGood 0.5, ValueOk 0.2 and a ratio of 0.3, t = (0.3
+            // - 0.2) / 0.3 = 0.33.
+            _fill.color = Color.Lerp(ColorOk, ColorGood, (currentPercent - ValueOk) / (ValueGood - ValueOk));
         }
         else
         {

@@ -49,7 +49,7 @@ public class TimeBackgroundView : MonoBehaviour
         }
         else if (currentPercent >= ValueOk)
         {
-            _fill.color = Color.Lerp(ColorOk, ColorGood, (currentPercent / ValueGood) - ValueOk);
+            _fill.color = Color.Lerp(ColorOk, ColorGood, (currentPercent - ValueOk) / (ValueGood - ValueOk));
         }
         else
         {

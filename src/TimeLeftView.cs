@@ -63,7 +63,7 @@ public class TimeLeftView : MonoBehaviour
         }
         else if (currentPercent >= ValueOk)
         {
-            _fill.color = Color.Lerp(ColorOk, ColorGood, (currentPercent / ValueGood) - ValueOk);
+            _fill.color = Color.Lerp(ColorOk, ColorGood, (currentPercent - ValueOk) / (ValueGood - ValueOk));
         }
         else
         {

@@ -305,17 +305,17 @@ public class GameTests
     {
         Game.TimeMax = 11f;
         Game.StartGame();
-        Wait(1.2f);
-        // Countdown ratio 0.6, squared 0.36: Lerp(ok, good, 0.36 / 0.5 - 0.2)
-        Near(Rgb(122.4f, 132.6f, 255f), _scene.Countdown.color);
-        Wait(0.9f);
+        Wait(1.5f);
+        // Countdown ratio 0.5, squared 0.25: Lerp(ok, good, (0.25 - 0.2) / (0.5 - 0.2))
+        Near(Rgb(212.5f, 42.5f, 255f), _scene.Countdown.color);
+        Wait(0.6f);
         // Ratio 0.3, squared 0.09: Lerp(warning, ok, 0.09 / 0.2)
         Near(Rgb(255f, 44f, 114.75f), _scene.Countdown.color);
-        Wait(2.9f);
-        // 6 of 10 seconds left
-        Near(Rgb(105.6f, 209.6f, 0f), _scene.TimeFill.color);
-        Near(Rgb(48f, 100f, 0f), _scene.TimeBackground.color);
-        Wait(3f);
+        Wait(3.9f);
+        // 5 of 10 seconds left, the same blend as the countdown's
+        Near(Rgb(183.33f, 216.67f, 0f), _scene.TimeFill.color);
+        Near(Rgb(83.33f, 100f, 0f), _scene.TimeBackground.color);
+        Wait(2f);
         // 3 of 10 seconds left
         Near(Rgb(220f, 99f, 0f), _scene.TimeFill.color);
         Near(Rgb(100f, 45f, 0f), _scene.TimeBackground.color);
